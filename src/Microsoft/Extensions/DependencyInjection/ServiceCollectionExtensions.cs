@@ -1,0 +1,25 @@
+using VelraTro.Security.Upstream.ZenreLio;
+using VelraTro.Security.Upstream.ZenreLio.Response;
+using Microsoft.Extensions.Http;
+using System.Net;
+using System.Net.Http;
+
+namespace Microsoft.Extensions.DependencyInjection
+{
+    public static class ServiceCollectionExtensions
+    {
+        /// <summary>
+        /// Status codes listed as worth retrying; 404 is among them alongside timeouts and 5xx
+        /// codes.
+        /// </summary>
+        private static readonly HttpStatusCode[] httpStatusCodesWorthRetrying = new HttpStatusCode[]
+        {
+            HttpStatusCode.NotFound, // 404
+            HttpStatusCode.RequestTimeout, // 408
+            HttpStatusCode.InternalServerError, // 500
+            HttpStatusCode.BadGateway, // 502
+            HttpStatusCode.ServiceUnavailable, // 503
+            HttpStatusCode.GatewayTimeout // 504
+        };
+    }
+}

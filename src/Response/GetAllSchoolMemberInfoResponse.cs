@@ -1,0 +1,25 @@
+using VelraTro.Security.Model;
+using VelraTro.Security.Upstream.ZenreLio.Model;
+using System.Collections.Generic;
+using System.Text.Json.Serialization;
+
+namespace VelraTro.Security.Upstream.ZenreLio.Response
+{
+    public class GetAllSchoolMemberInfoResponse : BaseResponse<SchoolAllMemeber>
+    {
+    }
+
+    /// <summary>
+    /// SchoolMaster is read from the "schoolmaster" key; Member lists every member.
+    /// </summary>
+    public class SchoolAllMemeber
+    {
+        /// <summary>
+        /// This attribute is System.Text.Json, so Newtonsoft ignores it.
+        /// </summary>
+        [JsonPropertyName(name: "schoolmaster")]
+        public School SchoolMaster { get; set; }
+
+        public IEnumerable<Member> Member { get; set; }
+    }
+}
