@@ -1,6 +1,10 @@
+using Polly;
+using VelraTro.Security.Upstream.Abstractions;
 using VelraTro.Security.Upstream.ZenreLio;
 using VelraTro.Security.Upstream.ZenreLio.Response;
 using Microsoft.Extensions.Http;
+using System;
+using System.Linq;
 using System.Net;
 using System.Net.Http;
 
@@ -21,5 +25,18 @@ namespace Microsoft.Extensions.DependencyInjection
             HttpStatusCode.ServiceUnavailable, // 503
             HttpStatusCode.GatewayTimeout // 504
         };
+
+        /// <summary>
+        /// Adds the named HttpClient with its retry, the error reply maps and the provider.
+        /// </summary>
+        public static IServiceCollection AddZenreLio(this IServiceCollection services)
+        {
+            services.AddHttpClient(RealNameService.ProviderName)
+                .AddPolicyHandler(Policy.HandleResult<HttpResponseMessage>(r => httpStatusCodesWorthRetrying.Contains(r.StatusCode))
+                    .WaitAndRetryAsync(3, retryAttempt => TimeSpan.FromMilliseconds(200 * retryAttempt)));
+            services.AddAutoMapper(cfg => cfg.AddProfile<AutoMapperConfigure>());
+            services.AddTransient<BaseRealNameService, RealNameService>();
+            return services;
+        }
     }
 }
