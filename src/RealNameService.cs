@@ -48,7 +48,6 @@ namespace VelraTro.Security.Upstream.ZenreLio
             };
             SetRequestProject(req, auth);
 
-            bool result = false;
             // A failed or missing response throws a FailException carrying the platform message,
             // so a false result is never returned.
             using (HttpClient client = _clientFactory.CreateClient(ProviderName))
@@ -56,10 +55,8 @@ namespace VelraTro.Security.Upstream.ZenreLio
                 SimpleResponse response = await client.ExecuteAsyc<SimpleResponse, ErrorResponse>(req, isXWWWFormUrlEncoded: false);
                 if (response == null || !response.IsSuccessful)
                     throw new FailException(response?.Message);
-                result = response.IsSuccessful;
+                return response.IsSuccessful;
             }
-
-            return result;
         }
 
         public override async Task<bool> PushAttendAsync(AttendanceItem item, AuthInfo auth)
@@ -94,8 +91,7 @@ namespace VelraTro.Security.Upstream.ZenreLio
                 else
                 {
                     var message = string.Format("{0} 请求失败", request.GetType().FullName);
-                    if (response == null)
-                        _logger.LogError("{0} 请求失败", request.GetType().FullName);
+                    _logger.LogError("{0} 请求失败", request.GetType().FullName);
 
                     // Code "-1" marks a local failure, either no response or an exception, as
                     // opposed to a platform reply.
