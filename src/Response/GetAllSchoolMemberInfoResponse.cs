@@ -15,7 +15,8 @@ namespace VelraTro.Security.Upstream.ZenreLio.Response
     public class SchoolAllMemeber
     {
         /// <summary>
-        /// This attribute is System.Text.Json, so Newtonsoft ignores it.
+        /// Newtonsoft ignores this System.Text.Json attribute, but still reads "schoolmaster" by
+        /// matching the name case-insensitively.
         /// </summary>
         [JsonPropertyName(name: "schoolmaster")]
         public School SchoolMaster { get; set; }
