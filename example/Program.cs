@@ -1,4 +1,4 @@
-// The host's part: builds the services as the platform would, then runs one job of the ZenreLio
+// Plays the host: builds the services as the platform would, then runs one command of the ZenreLio
 // provider against the endpoint given and prints its result.
 using Microsoft.AspNetCore.Builder;
 using Microsoft.Extensions.DependencyInjection;
@@ -16,7 +16,7 @@ using VelraTro.Security.Upstream.ZenreLio.Request;
 using VelraTro.Security.Upstream.ZenreLio.Response;
 
 AuthInfo auth = new AuthInfo { EndPoint = args[1], AppKey = args[2], AppSecret = args[3], Signature = args[4] };
-string[] a = args[5..];
+string[] arguments = args[5..];
 using WebApplication host = ExampleHost.Build();
 BaseRealNameService service = host.Services.GetRequiredService<BaseRealNameService>();
 HttpClient client = host.Services.GetRequiredService<IHttpClientFactory>().CreateClient("ZenreLio");
@@ -24,13 +24,13 @@ try
 {
     object result = args[0] switch
     {
-        "bind" => await service.BindDeviceAsync(new BindDeviceRequest { ProjectOutId = a[0], Channel = a[1] }, auth),
-        "users" => await service.GetAllUsersAsync(a[0], int.Parse(a[1]), auth),
-        "changes" => await service.GetUsersAsync(a[0], DateTime.Parse(a[1]), auth),
-        "attend" => await service.PushAttendAsync(new AttendanceItem { OrgId = long.Parse(a[0]), Sn = a[1], CardId = long.Parse(a[2]), Time = DateTime.Parse(a[3]), FileData = File.ReadAllBytes(a[4]) }, auth),
-        "school-info" => await client.ExecuteAsyc<GetSchoolInfoResponse, ErrorResponse>(ExampleHost.Fill(new GetSchoolInfoRequest { SchoolId = a[0] }, auth, host.Services), isXWWWFormUrlEncoded: false),
-        "school-name" => await client.ExecuteAsyc<GetSchoolNameResponse, ErrorResponse>(ExampleHost.Fill(new GetSchoolNameRequest { SchoolId = a[0] }, auth, host.Services), isXWWWFormUrlEncoded: false),
-        "user" => await client.ExecuteAsyc<SimpleResponse, ErrorResponse>(ExampleHost.Fill(new GetSingleUserInfoRequest { CardId = a[0] }, auth, host.Services), isXWWWFormUrlEncoded: false),
+        "bind" => await service.BindDeviceAsync(new BindDeviceRequest { ProjectOutId = arguments[0], Channel = arguments[1] }, auth),
+        "users" => await service.GetAllUsersAsync(arguments[0], int.Parse(arguments[1]), auth),
+        "changes" => await service.GetUsersAsync(arguments[0], DateTime.Parse(arguments[1]), auth),
+        "attend" => await service.PushAttendAsync(new AttendanceItem { OrgId = long.Parse(arguments[0]), Sn = arguments[1], CardId = long.Parse(arguments[2]), Time = DateTime.Parse(arguments[3]), FileData = File.ReadAllBytes(arguments[4]) }, auth),
+        "school-info" => await client.ExecuteAsyc<GetSchoolInfoResponse, ErrorResponse>(ExampleHost.Fill(new GetSchoolInfoRequest { SchoolId = arguments[0] }, auth, host.Services), isXWWWFormUrlEncoded: false),
+        "school-name" => await client.ExecuteAsyc<GetSchoolNameResponse, ErrorResponse>(ExampleHost.Fill(new GetSchoolNameRequest { SchoolId = arguments[0] }, auth, host.Services), isXWWWFormUrlEncoded: false),
+        "user" => await client.ExecuteAsyc<SimpleResponse, ErrorResponse>(ExampleHost.Fill(new GetSingleUserInfoRequest { CardId = arguments[0] }, auth, host.Services), isXWWWFormUrlEncoded: false),
         _ => throw new FailException("commands: bind, users, changes, attend, school-info, school-name, user")
     };
     Console.WriteLine(result?.ToString(SerializerFormat.Indented) ?? "null");

@@ -20,7 +20,7 @@ using Xunit;
 /// The platform stand-in runs on a free 127.0.0.1 port with the shipped data; the provider is
 /// built as the example's host builds it.
 /// </summary>
-public class JobTests : IAsyncLifetime
+public class ProviderTests : IAsyncLifetime
 {
     // 2026-06-01T00:00:00Z, when the update of card 3002 and the delete of card 3005 happen.
     private const long June = 1780272000000;
@@ -132,7 +132,7 @@ public class JobTests : IAsyncLifetime
     {
         SimpleResponse response = await Execute<SimpleResponse>(new GetSingleUserInfoRequest { CardId = "4444" });
         Assert.Equal(("404", "card 4444 not found", false), (response.Code, response.Message, response.IsSuccessful));
-        // The jobs read a mapped error reply as a failure: an unbound device, a wrong app key.
+        // The provider reads a mapped error reply as a failure: an unbound device, a wrong app key.
         Assert.Null(await _service.GetAllUsersAsync("gate-1", 1, _auth));
         await Bind("1001");
         _auth.AppKey = "wrong";
